@@ -47,6 +47,7 @@ namespace Security.Tests
         [Fact]
         public void Job1_CreateWritesCertWithFileNameChangeNumberAndSeal()
         {
+            File.SetAttributes(_kcdFile, FileAttributes.ReadOnly);
             Assert.Equal("OK", ZalneRelCertHash.CreateKcdCertForFile(_kcdFile, "12"));
 
             var certFile = _kcdFile + ".cert";
@@ -65,6 +66,8 @@ namespace Security.Tests
         public void Job2_VerifyTurboEWIDAcceptsTheChangeNumberOrNone()
         {
             ZalneRelCertHash.CreateKcdCertForFile(_kcdFile, "12");
+            File.SetAttributes(_kcdFile, FileAttributes.ReadOnly);
+            File.SetAttributes(_kcdFile + ".cert", FileAttributes.ReadOnly);
 
             Assert.Equal("OK", ZalneRelCertHash.VerifyKcdCertForFile(_kcdFile, "12"));
             Assert.Equal("OK", ZalneRelCertHash.VerifyKcdCertForFile(_kcdFile, ""));

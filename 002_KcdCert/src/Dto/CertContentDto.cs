@@ -64,10 +64,8 @@ namespace KcdCert.Dto
                 var hashCode = Version.GetHashCode();
                 hashCode = (hashCode * 397) ^ (ChangeNumber != null ? ChangeNumber.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (Hash != null ? Hash.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (Information != null ? Information.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ Timestamp.GetHashCode();
                 hashCode = (hashCode * 397) ^ (KcdFileName != null ? KcdFileName.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (Information != null ? Information.GetHashCode() : 0);
                 return hashCode;
             }
         }

@@ -27,7 +27,7 @@ namespace KcdCert.Extensions
         public static CertContentDto DeserializeFromFile(this string xmlFileName)
         {
             if (string.IsNullOrEmpty(xmlFileName)) throw new ArgumentNullException(nameof(xmlFileName));
-            using (var fs = new FileStream(xmlFileName, FileMode.Open))
+            using (var fs = new FileStream(xmlFileName, FileMode.Open, FileAccess.Read))
             {
                 return fs.DeserializeFromStream();
             }

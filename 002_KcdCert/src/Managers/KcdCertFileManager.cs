@@ -16,7 +16,7 @@ namespace KcdCert.Managers
 
         public void ComputeKcdCertForFileAndWriteCertFile(string kcdFileName, string changeNumber)
         {
-            using (Stream kcdStreamInput = new FileStream(kcdFileName, FileMode.Open))
+            using (Stream kcdStreamInput = new FileStream(kcdFileName, FileMode.Open, FileAccess.Read))
             {
                 var fileName = Path.GetFileName(kcdFileName);
                 var kcdCert = _kcdCertManager.ComputeKcdCertForStream(fileName, kcdStreamInput, changeNumber);
@@ -42,7 +42,7 @@ namespace KcdCert.Managers
                 var kcdCert = fileName.DeserializeFromFile();
                 if (!string.IsNullOrEmpty(changeNumber))
                     kcdCert.ChangeNumber = changeNumber;
-                using (Stream kcdStreamInput = new FileStream(kcdFileName, FileMode.Open))
+                using (Stream kcdStreamInput = new FileStream(kcdFileName, FileMode.Open, FileAccess.Read))
                 {
                     _kcdCertManager.VerifyKcdCertForStream(kcdStreamInput, kcdCert);
                 }
