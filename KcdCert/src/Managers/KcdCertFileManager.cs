@@ -31,15 +31,15 @@ namespace KcdCert.Managers
 
         public void VerifyKcdCertForFileTurboEWID(string kcdFileName, string changeNumber)
         {
-            var fileName = PrepareCertFileName(kcdFileName);
-            if (!File.Exists(fileName))
+            var certFileName = PrepareCertFileName(kcdFileName);
+            if (!File.Exists(certFileName))
             {
                 throw new KcadCertFileNotExists();
             }
 
             try
             {
-                var kcdCert = fileName.DeserializeFromFile();
+                var kcdCert = certFileName.DeserializeFromFile();
                 if (!string.IsNullOrEmpty(changeNumber))
                     kcdCert.ChangeNumber = changeNumber;
                 using (Stream kcdStreamInput = new FileStream(kcdFileName, FileMode.Open, FileAccess.Read))
